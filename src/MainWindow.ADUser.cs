@@ -7,6 +7,8 @@ using System.Linq;
 
 namespace ADlive
 {
+    public enum UserMode { demo, full }
+
     /// <summary>
     /// Holds licence state: starts as demo and turns full once a stored or newly activated licence
     /// passes signature validation against the embedded public key.

@@ -481,6 +481,10 @@ namespace ObvaTro
         }
     }
 
+    public enum ErrorBool { retValTrue, retValFalse, retValError }
+
+    public enum SortFilesMethod { byName, byTime }
+
     internal class FileCompare : IEqualityComparer<FileInfo>
     {
         public FileCompare() { }
