@@ -20,6 +20,10 @@ namespace ADlive
             InitializeComponent();
             currentMp3File = rp;
             DataContext = this;
+            using (AudioFileReader reader = new AudioFileReader(rp.path))
+            {
+                tbDuration.Text = reader.TotalTime.ToString(@"hh\:mm\:ss\.fff");
+            }
             tbDesc.FontSize = MainWindow.settings.FontSize;
             tbDuration.FontSize = MainWindow.settings.FontSize;
             tbID.FontSize = MainWindow.settings.FontSize;

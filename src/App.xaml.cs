@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace ADlive
+{
+    public partial class App : Application
+    {
+    }
+}
