@@ -62,9 +62,10 @@ namespace ADlive
         // Called when the download has completed or cancelled    
         private void wc_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
-            // If the user cancelled it, we just let the dialog get closed
+            // If the user cancelled it, we just close the dialog
             if (e.Cancelled)
             {
+                this.Close();
                 return;
             }
 

@@ -56,13 +56,11 @@ namespace ADlive
 
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
-            
+            TimeSpan rTime;
+            // An unparseable time leaves the window open, the clip unchanged and retVal false.
+            if (!TimeSpan.TryParse(tbEST.Text, out rTime)) return;
             currentMp3File.name = tbName.Text;
             currentMp3File.description = tbDesc.Text;
-            TimeSpan rTime;
-            // Name and description are already written; an unparseable time leaves the window open
-            // and retVal false.
-            if (!TimeSpan.TryParse(tbEST.Text, out rTime)) return;
             currentMp3File.estimated = rTime;
             // Empty, non-numeric or out-of-range input keeps the old id while the save still
             // completes.
