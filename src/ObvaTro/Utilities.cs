@@ -17,7 +17,7 @@ namespace ObvaTro
         // GLOBALS //
         /////////////
         private readonly string currentProjectName;
-        static BlockingCollection<ErrorInfo> errorList = new BlockingCollection<ErrorInfo>();
+        static BlockingCollection<ErrorInfo> errorList = new BlockingCollection<ErrorInfo>(new ConcurrentStack<ErrorInfo>());
 
         public Utils(string projectName)
         {
@@ -289,6 +289,8 @@ namespace ObvaTro
                         File.Move(file, targetFile);
                     }
                 }
+                foreach (var folder in Directory.EnumerateDirectories(sourcePath, "*", SearchOption.AllDirectories))
+                    Directory.CreateDirectory(folder.Replace(sourcePath, targetPath));
                 Directory.Delete(source, true);
             }
             catch (Exception ex)
@@ -355,7 +357,8 @@ namespace ObvaTro
                     foreach (var subdir in subDirectories)
                     {
                         var temppath = Path.Combine(destDirName, subdir.Name);
-                        CopyDirectory(subdir.FullName, temppath, isCopySubDirs);
+                        if (!CopyDirectory(subdir.FullName, temppath, isCopySubDirs))
+                            return false;
                     }
                 }
             }

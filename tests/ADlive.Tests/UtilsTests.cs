@@ -29,6 +29,10 @@ namespace ADlive.Tests
             Assert.True(Utils.CompareDirectories(source, copy));
             File.WriteAllText(copy + Path.DirectorySeparatorChar + "a.mp3", "changed");
             Assert.False(Utils.CompareDirectories(source, copy));
+            string blocked = Path.Combine(root, "blocked");
+            Directory.CreateDirectory(blocked);
+            File.WriteAllText(Path.Combine(blocked, "sub"), "a file where the sub folder goes");
+            Assert.False(Utils.CopyDirectory(source, blocked, true));
 
             string moved = Path.Combine(root, "moved");
             Assert.True(Utils.MoveDirectory(Path.Combine(root, "source"), moved));
@@ -44,15 +48,15 @@ namespace ADlive.Tests
         }
 
         [Fact]
-        public void ErrorQueueGivesErrorsBackThenUnknown()
+        public void LastErrorGivesTheNewestErrorFirstThenUnknown()
         {
             while (Utils.LastError() != "Unknown error") { }
 
             Utils.HandleError("disk full", 0, false);
             Utils.HandleError("", 5, false);
 
-            Assert.Equal("disk full", Utils.LastError());
             Assert.Equal("5", Utils.LastError());
+            Assert.Equal("disk full", Utils.LastError());
             Assert.Equal("Unknown error", Utils.LastError());
         }
 
