@@ -15,12 +15,12 @@ namespace ADlive
         /// Bound one way in the XAML, so typing never changes the clip; only Save copies text back.
         /// </summary>
         public Mp3File currentMp3File { get; set; }
-        public Edit(Mp3File rp)
+        public Edit(Mp3File clip)
         {
             InitializeComponent();
-            currentMp3File = rp;
+            currentMp3File = clip;
             DataContext = this;
-            using (AudioFileReader reader = new AudioFileReader(rp.path))
+            using (AudioFileReader reader = new AudioFileReader(clip.path))
             {
                 tbDuration.Text = reader.TotalTime.ToString(@"hh\:mm\:ss\.fff");
             }
@@ -31,9 +31,9 @@ namespace ADlive
             tbName.FontSize = MainWindow.settings.FontSize;
             if (!MainWindow.settings.darkMode)
             {
-                SolidColorBrush ss = new SolidColorBrush(System.Windows.Media.Color.FromRgb(255, 255, 255));
-                btnCancel.Foreground = ss;
-                btnSave.Foreground = ss;
+                SolidColorBrush br = new SolidColorBrush(System.Windows.Media.Color.FromRgb(255, 255, 255));
+                btnCancel.Foreground = br;
+                btnSave.Foreground = br;
 
             }
             

@@ -18,8 +18,8 @@ namespace ADlive
 
             if (!MainWindow.settings.darkMode)
             {
-                SolidColorBrush ss = new SolidColorBrush(System.Windows.Media.Color.FromRgb(255, 255, 255));
-                btnCancel.Foreground = ss;
+                SolidColorBrush br = new SolidColorBrush(System.Windows.Media.Color.FromRgb(255, 255, 255));
+                btnCancel.Foreground = br;
 
             }
             this.FontSize = MainWindow.settings.FontSize;

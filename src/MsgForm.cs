@@ -21,9 +21,9 @@ namespace ADlive
             // Outside dark mode the OK button text is set to white.
             if (!MainWindow.settings.darkMode)
             {
-                SolidColorBrush blackBrush = new SolidColorBrush();
-                blackBrush.Color = System.Windows.Media.Color.FromRgb(255, 255, 255);
-                btnOk.Foreground = blackBrush;
+                SolidColorBrush whiteBrush = new SolidColorBrush();
+                whiteBrush.Color = System.Windows.Media.Color.FromRgb(255, 255, 255);
+                btnOk.Foreground = whiteBrush;
             }
 
             this.FontSize = MainWindow.settings.FontSize;

@@ -51,10 +51,10 @@ namespace ADlive
 
             if (!MainWindow.settings.darkMode)
             {
-                SolidColorBrush blackBrush = new SolidColorBrush();
-                blackBrush.Color = System.Windows.Media.Color.FromRgb(255, 255, 255);
-                btnCancel.Foreground = blackBrush;
-                btnSave.Foreground = blackBrush;
+                SolidColorBrush whiteBrush = new SolidColorBrush();
+                whiteBrush.Color = System.Windows.Media.Color.FromRgb(255, 255, 255);
+                btnCancel.Foreground = whiteBrush;
+                btnSave.Foreground = whiteBrush;
             }
 
             this.FontSize = MainWindow.settings.FontSize;

@@ -36,7 +36,7 @@ namespace ADlive
                 this.Title = "ADlive - licensed";
             }
 
-            tbDesc.FontSize = MainWindow.settings.FontSize;
+            tbLicense.FontSize = MainWindow.settings.FontSize;
             if (!MainWindow.settings.darkMode)
             {
                 System.Windows.Media.SolidColorBrush br = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(255, 255, 255));
@@ -56,7 +56,7 @@ namespace ADlive
         public void ShowDialog(Window owner)
         {
             this.Owner = owner;
-            tbDesc.Focus();
+            tbLicense.Focus();
             this.ShowDialog();
         }
 
@@ -69,7 +69,7 @@ namespace ADlive
          // save button control
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
-            this.lic = ObvaTro.Utils.Base64Decode(tbDesc.Text);
+            this.lic = ObvaTro.Utils.Base64Decode(tbLicense.Text);
 
             retVal = true;
             this.Close();

@@ -20,7 +20,7 @@ namespace ADlive
             // The change log appears only when this file exists and MainWindow reports one
             // available; otherwise the box stays collapsed as in the XAML.
             string changeLog = ObvaTro.Utils.pathAppDataRoaming + "changelog.rtf";
-            bool changelog = false;
+            bool changelogLoaded = false;
             if (File.Exists(changeLog) && MainWindow.changelogAvailable)
             {
                 try
@@ -32,7 +32,7 @@ namespace ADlive
                         trng.Load(fs, DataFormats.Rtf);
                         // Set only after Load succeeds, so content that does not parse as RTF
                         // keeps the box hidden.
-                        changelog = true;
+                        changelogLoaded = true;
                     }
                 }
                 catch { 
@@ -40,7 +40,7 @@ namespace ADlive
 
             }
 
-            if (changelog)
+            if (changelogLoaded)
             {
                 rtbChangeLog.Visibility = Visibility.Visible;
             }
