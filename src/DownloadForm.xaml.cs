@@ -29,7 +29,7 @@ namespace ADlive
 
             if (!MainWindow.settings.darkMode)
             {
-                System.Windows.Media.SolidColorBrush br = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(255, 255, 255));
+                System.Windows.Media.SolidColorBrush br = new System.Windows.Media.SolidColorBrush(Colors.White);
                 btnCancel.Foreground = br;
             }
 
@@ -78,8 +78,7 @@ namespace ADlive
             }
 
             // If everything went well, try to open the saved file
-            string args = "";
-            System.Diagnostics.Process.Start(filePath + "/" + fileName, args);
+            System.Diagnostics.Process.Start(filePath + "/" + fileName, "");
             retVal = true;
             this.Close();
         }

@@ -31,7 +31,7 @@ namespace ADlive
             tbName.FontSize = MainWindow.settings.FontSize;
             if (!MainWindow.settings.darkMode)
             {
-                SolidColorBrush br = new SolidColorBrush(System.Windows.Media.Color.FromRgb(255, 255, 255));
+                SolidColorBrush br = new SolidColorBrush(Colors.White);
                 btnCancel.Foreground = br;
                 btnSave.Foreground = br;
 

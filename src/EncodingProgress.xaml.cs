@@ -18,7 +18,7 @@ namespace ADlive
 
             if (!MainWindow.settings.darkMode)
             {
-                SolidColorBrush br = new SolidColorBrush(System.Windows.Media.Color.FromRgb(255, 255, 255));
+                SolidColorBrush br = new SolidColorBrush(Colors.White);
                 btnCancel.Foreground = br;
 
             }

@@ -30,7 +30,7 @@ namespace ADlive
 
             if (!MainWindow.settings.darkMode)
             { 
-                System.Windows.Media.SolidColorBrush br = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(255, 255, 255));
+                System.Windows.Media.SolidColorBrush br = new System.Windows.Media.SolidColorBrush(Colors.White);
                 btnContinue.Foreground = br;
                 btnRegister.Foreground = br;
             }

@@ -52,7 +52,7 @@ namespace ADlive
 
             if (!settings.darkMode)
             {
-                SolidColorBrush br = new SolidColorBrush(System.Windows.Media.Color.FromRgb(255, 255, 255));
+                SolidColorBrush br = new SolidColorBrush(Colors.White);
                 foreach (Button b in wpButtons.Children) b.Foreground = br;
             }
             this.FontSize = settings.FontSize;

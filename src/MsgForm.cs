@@ -22,7 +22,7 @@ namespace ADlive
             if (!MainWindow.settings.darkMode)
             {
                 SolidColorBrush whiteBrush = new SolidColorBrush();
-                whiteBrush.Color = System.Windows.Media.Color.FromRgb(255, 255, 255);
+                whiteBrush.Color = Colors.White;
                 btnOk.Foreground = whiteBrush;
             }
 

@@ -52,7 +52,7 @@ namespace ADlive
             if (!MainWindow.settings.darkMode)
             {
                 SolidColorBrush whiteBrush = new SolidColorBrush();
-                whiteBrush.Color = System.Windows.Media.Color.FromRgb(255, 255, 255);
+                whiteBrush.Color = Colors.White;
                 btnCancel.Foreground = whiteBrush;
                 btnSave.Foreground = whiteBrush;
             }

@@ -39,7 +39,7 @@ namespace ADlive
             tbLicense.FontSize = MainWindow.settings.FontSize;
             if (!MainWindow.settings.darkMode)
             {
-                System.Windows.Media.SolidColorBrush br = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(255, 255, 255));
+                System.Windows.Media.SolidColorBrush br = new System.Windows.Media.SolidColorBrush(Colors.White);
                 btnCancel.Foreground = br;
                 btnSave.Foreground = br;
                 btnPurchase.Foreground = br;

@@ -48,8 +48,8 @@ namespace ADlive
             // Light mode gives the buttons white text; dark mode keeps the theme foreground.
             if (!MainWindow.settings.darkMode)
             {
-                btnCancel.Foreground = new SolidColorBrush(System.Windows.Media.Color.FromRgb(255, 255, 255));
-                btnDownload.Foreground = new SolidColorBrush(System.Windows.Media.Color.FromRgb(255, 255, 255));
+                btnCancel.Foreground = new SolidColorBrush(Colors.White);
+                btnDownload.Foreground = new SolidColorBrush(Colors.White);
             }
             this.FontSize = MainWindow.settings.FontSize;
             // Height follows content so the window grows when the change log becomes visible.

@@ -111,14 +111,13 @@ namespace ObvaTro
 
         private static bool GetError(out ErrorInfo ei)
         {
-            bool b = errorList.TryTake(out ei);
-            return b;
+            return errorList.TryTake(out ei);
         }
 
         public static string LastError()
         {
             string errMsg = string.Empty;
-            ErrorInfo ei = new ErrorInfo();
+            ErrorInfo ei;
             if (GetError(out ei))
             {
                 if (string.IsNullOrWhiteSpace(ei.errorMessage))
